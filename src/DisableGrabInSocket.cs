@@ -11,6 +11,12 @@ public class DisableGrabInSocket : MonoBehaviour
     public Collider socketCollider; // Assign the socket's collider via the Inspector.
     private bool isSelected = false;
 
+    void Start()
+    {
+        grabInteractable.selectEntered.AddListener(args => OnSelectEnter(args.interactable));
+        grabInteractable.selectExited.AddListener(args => OnSelectExit(args.interactable));
+    }
+
     void OnSelectEnter(XRBaseInteractable interactable)
     {
         if (interactable == grabInteractable)

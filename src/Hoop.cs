@@ -38,6 +38,7 @@ public class Hoop : MonoBehaviour
 
     public void PointTowards(Vector3 target)
     {
+        _arrow.transform.rotation = Quaternion.LookRotation(target - _arrow.transform.position);
     }
 
     public void ActivateNextMaterial()

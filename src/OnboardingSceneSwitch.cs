@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 public class OnboardingSceneSwitch : MonoBehaviour
 {
-    public FadeScreen screen;
+    public FadeAndMute screen;
     public AsyncScene asyncScene;
     bool isTriggerd = false;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 public class SceneSwitchFade : MonoBehaviour
 {
-    [SerializeField] private FadeScreen screen;
+    [SerializeField] private FadeAndMute screen;
 
 
     public void GoToScene(int SceneIdx)
