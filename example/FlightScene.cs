@@ -38,6 +38,8 @@ public class FlightScene
     public readonly FlightTracker tracker;
     public readonly HoopController hoopController;
     public readonly AudioSource voiceOver;
+    public readonly AudioSource warningSource;
+    public readonly AudioSource errorSource;
     public readonly TextMeshProUGUI watch;
     public readonly TextMeshProUGUI[] results;
     public readonly Image border;
@@ -113,10 +115,11 @@ public class FlightScene
         watch = Add<TextMeshProUGUI>("Watch");
         Engine.Set(Add<WatchController>("Watch controller"), ("meters", watch));
         var autoDeploy = Add<AutoDeploy>("Auto deploy");
+        warningSource = autoDeploy.gameObject.AddComponent<AudioSource>();
+        errorSource = autoDeploy.gameObject.AddComponent<AudioSource>();
         Engine.Set(autoDeploy, ("deployment", deploy), ("WarningY", 600), ("ErrorY", 450), ("parachute", parachute),
             ("warningSound", new AudioClip { name = "warning" }), ("errorSound", new AudioClip { name = "error" }),
-            ("warningSource", autoDeploy.gameObject.AddComponent<AudioSource>()),
-            ("errorSource", autoDeploy.gameObject.AddComponent<AudioSource>()));
+            ("warningSource", warningSource), ("errorSource", errorSource));
 
         landingZone = Add<BoxCollider>("Landing zone");
         landingZone.tag = "landingzone";

@@ -135,12 +135,15 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The rotation whose forward (z) axis points along forward, with y kept towards up.
+        /// The rotation whose forward (z) axis points along forward, with y kept towards up (or
+        /// straight up or down, turned about x).
         /// </summary>
         public static Quaternion LookRotation(Vector3 forward)
         {
             Vector3 z = forward.normalized;
             Vector3 x = Vector3.Cross(Vector3.up, z).normalized;
+            if (x.magnitude == 0)
+                x = new Vector3(1, 0, 0);
             Vector3 y = Vector3.Cross(z, x);
             return From(Numerics.Quaternion.CreateFromRotationMatrix(new Numerics.Matrix4x4(
                 x.x, x.y, x.z, 0, y.x, y.y, y.z, 0, z.x, z.y, z.z, 0, 0, 0, 0, 1)));
