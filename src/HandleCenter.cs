@@ -54,7 +54,7 @@ public class SteerHandle
     public bool start_grab;
 
     /// <summary>
-    /// Captures the handle's rotation at construction as the rotation to restore on release.
+    /// Captures the handle's local rotation at construction as the rotation to restore on release.
     /// </summary>
     public SteerHandle(Vector3 targetPos, GameObject handle, GameObject hand, GameObject highlight)
     {
@@ -63,7 +63,7 @@ public class SteerHandle
         this.targetPos = targetPos;
         this.handle = handle;
 
-        baseRotation = handle.transform.rotation;
+        baseRotation = handle.transform.localRotation;
 
         this.highlight = highlight;
 
@@ -82,7 +82,7 @@ public class SteerHandle
     public void Update()
     {
         // Tolerances of 1 mm and 1 degree avoid rewriting the transform every frame while at rest.
-        if (Vector3.Distance(handle.transform.localPosition, targetPos) > 0.001f || Quaternion.Angle(handle.transform.rotation, baseRotation) > 1.0f)
+        if (Vector3.Distance(handle.transform.localPosition, targetPos) > 0.001f || Quaternion.Angle(handle.transform.localRotation, baseRotation) > 1.0f)
         {
             // A released handle snaps straight back to its rest pose; a held one moves freely.
             if (!grabbed)

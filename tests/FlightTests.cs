@@ -11,11 +11,13 @@ using Xunit;
 public class FlightTests : EngineTest
 {
     /// <summary>
-    /// Pulls with Space and lets the deploy clip end.
+    /// Turns the head by cameraYaw, pulls with Space and lets the deploy clip end.
     /// </summary>
-    private static FlightScene Opened(bool freeFlight)
+    private static FlightScene Opened(bool freeFlight, float cameraYaw = 0)
     {
         var scene = new FlightScene(freeFlight);
+        Engine.Step();
+        scene.rig.transform.Rotate(0, cameraYaw, 0);
         Engine.HoldKey(KeyCode.Space);
         Engine.Step();
         Engine.ReleaseKey(KeyCode.Space);
@@ -129,7 +131,7 @@ public class FlightTests : EngineTest
     [Fact]
     public void GrabbedHandlesHideTheHighlightAndSnapBackOnRelease()
     {
-        var scene = Opened(false);
+        var scene = Opened(false, 40);
         var leftHand = scene.left.GetComponent<XRDirectInteractor>();
         var handle = Child(scene.handles, "Left handle").transform;
         Vector3 rest = handle.localPosition;
@@ -137,11 +139,13 @@ public class FlightTests : EngineTest
         Assert.False(Child(scene.handles, "Left highlight").activeSelf);
 
         handle.localPosition = rest + new Vector3(0, -0.3f, 0);
+        handle.Rotate(20, 0, 0);
         Engine.Step();
         Assert.Equal(rest.y - 0.3f, handle.localPosition.y, 3);
         Engine.Deselect(leftHand, null);
         Engine.Step();
         Assert.Equal(rest, handle.localPosition);
+        Assert.Equal(0f, Quaternion.Angle(handle.localRotation, Quaternion.identity), 2);
         Assert.Equal("grabHandles", scene.voiceOver.clip.name);
 
         Engine.Select(scene.right.GetComponent<XRDirectInteractor>(), null);
