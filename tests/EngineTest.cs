@@ -25,6 +25,17 @@ public abstract class EngineTest
         return component;
     }
 
+    /// <summary>
+    /// A black screen fader with its renderer and sound.
+    /// </summary>
+    protected static FadeAndMute Screen(bool fadeOnStart = false)
+    {
+        var screen = Make<FadeAndMute>(("FadeOnStart", fadeOnStart), ("FadeColor", new Color(0, 0, 0)));
+        screen.gameObject.AddComponent<Renderer>();
+        screen.audioSource = screen.gameObject.AddComponent<AudioSource>();
+        return screen;
+    }
+
     protected static GameObject Child(GameObject parent, string name) =>
         parent.transform.Cast<Transform>().First(child => child.name == name).gameObject;
 }

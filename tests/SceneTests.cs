@@ -37,14 +37,6 @@ public class SceneTests : EngineTest
         Engine.Step();
     }
 
-    private static FadeAndMute Screen()
-    {
-        var screen = Make<FadeAndMute>(("FadeOnStart", false));
-        screen.gameObject.AddComponent<Renderer>();
-        screen.audioSource = screen.gameObject.AddComponent<AudioSource>();
-        return screen;
-    }
-
     [Fact]
     public void KitCheckLetsTheHeldSceneInWhenAllIsDone()
     {

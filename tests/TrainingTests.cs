@@ -45,14 +45,6 @@ public class TrainingTests : EngineTest
         return hold;
     }
 
-    private static FadeAndMute Screen(bool fadeOnStart)
-    {
-        var screen = Make<FadeAndMute>(("FadeOnStart", fadeOnStart), ("FadeColor", new Color(0, 0, 0)));
-        screen.gameObject.AddComponent<Renderer>();
-        screen.audioSource = screen.gameObject.AddComponent<AudioSource>();
-        return screen;
-    }
-
     [Fact]
     public void TwoHandHoldCountsDownAndRestartsWhenAHandLetsGo()
     {
@@ -203,7 +195,7 @@ public class TrainingTests : EngineTest
     [Fact]
     public void LeavingTheTrainingFadesThenLetsTheHeldSceneIn()
     {
-        var screen = Screen(false);
+        var screen = Screen();
         var asyncScene = Make<AsyncScene>(("sceneId", 2));
         var exit = Make<OnboardingSceneSwitch>(("screen", screen), ("asyncScene", asyncScene));
         Engine.Step();
