@@ -216,14 +216,9 @@ namespace UnityEngine
 
         public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
-        public bool isDone { get; internal set; }
         public event Action<AsyncOperation> completed;
 
-        internal void Finish()
-        {
-            isDone = true;
-            completed?.Invoke(this);
-        }
+        internal void Finish() => completed?.Invoke(this);
     }
 }
 

@@ -57,8 +57,6 @@ namespace UnityEngine
             float distance = difference.magnitude;
             return distance <= maxDistanceDelta || distance == 0 ? target : current + difference / distance * maxDistanceDelta;
         }
-
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Vector2
