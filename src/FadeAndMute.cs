@@ -55,7 +55,7 @@ public class FadeAndMute : MonoBehaviour
             // Writes to the renderer's own material through _Color, so the shader must expose that
             // property.
             rend.material.SetColor("_Color", newColor);
-            audioSource.volume -= (startVolume * timer)/(FadeDuration);
+            audioSource.volume -= startVolume * Time.deltaTime / FadeDuration;
 
             timer += Time.deltaTime;
 

@@ -47,13 +47,13 @@ public class HandMovement : MonoBehaviour
             // Check if the required hover time is met.
             if (hoverTimer >= minHoverTime)
             {
-                // The condition stays true on every later frame of hovering, so these steps repeat
-                // for as long as both hands hover.
+                // Done once: the script then turns itself off, so the next sound plays through.
                 canvasText.text = hoverText;
                 activate.SetActive(true);
                 deactivate.SetActive(false);
                 prevSound.mute = true;
                 nextsound.Play();
+                enabled = false;
             }
         }
 

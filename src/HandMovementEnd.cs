@@ -55,6 +55,7 @@ public class HandMovementEnd : MonoBehaviour
 
                 (leftScript.GetComponent(typeof(Whoaah)) as Whoaah).enabler = true;
                 (rightScript.GetComponent(typeof(Whoaah)) as Whoaah).enabler = true;
+                enabled = false;
             }
         }
 

@@ -141,7 +141,7 @@ public class Parachute : MonoBehaviour
                 rb.AddForce(-f2 + speedlimit, 0, 0, ForceMode.VelocityChange);
         }
 
-        _tracker.UpdateParachutePosition();
+        _tracker?.UpdateParachutePosition();
     }
 
     private void Update()
@@ -242,9 +242,11 @@ public class Parachute : MonoBehaviour
         var orientation = 2; // 1:correct, 2:front down, 3:back down, 4=side down
 
         var impactForce = 2; // 1: Gentle Impact(soft landing on grass), 2: Moderate Landing (slightly rough, still manageable for grass), 3: Crash landing (water/ballena), 4: fatal impact (terrain / wrong landing)
-        // Only terrain and the landing zone count as a landing; any other collision is ignored.
-        if (col.collider.CompareTag("terrain") || isLandingZone)
+        // Only the first touch of terrain or the landing zone counts as a landing; any other
+        // collision, or a bounce, is ignored.
+        if (!fallen && (col.collider.CompareTag("terrain") || isLandingZone))
         {
+            fallen = true;
             // Vector3.Angle yields 0–180°. At most 30° rates as 1, above 45° rates as 4, and
             // anything else keeps the default 2.
             var angle = Vector3.Angle(col.GetContact(0).normal, Vector3.up);

@@ -41,6 +41,12 @@ public class PlayerController : MonoBehaviour
         resetPositionReference.action.performed += OnActionCallback;
     }
 
+    void OnDestroy()
+    {
+        // The action outlives this scene, so the callback is taken off it here.
+        resetPositionReference.action.performed -= OnActionCallback;
+    }
+
     public void SendHapticFeedback(bool leftFeedback, bool rightFeedback,
         float intensity, float duration)
     {

@@ -23,7 +23,7 @@ public class SceneSwitchFreeFall : MonoBehaviour
     private string deathText = "";
     public void OnTriggerEnter(Collider other)
     {
-        // Reasons are collected only on the first entry, so each reason appears once.
+        // Only the first entry collects the reasons and starts the fade, so the scene loads once.
         if (!isDone)
         {
             if (!straps.isCompleted)
@@ -40,9 +40,8 @@ public class SceneSwitchFreeFall : MonoBehaviour
             }
 
             isDone = true;
+            StartCoroutine(waitForFade());
         }
-
-        StartCoroutine(waitForFade());
     }
 
     IEnumerator waitForFade()

@@ -36,6 +36,7 @@ public class allStrapsChecked : MonoBehaviour
 
             (pullScript.GetComponent(typeof(DeployPractise)) as DeployPractise).toggler = true;
             pullCollider.enabled = true;
+            enabled = false;
         }
     }
 }

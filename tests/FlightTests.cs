@@ -265,5 +265,11 @@ public class FlightTests : EngineTest
         scene.left.SetActive(true);
         player.SwitchInteractionMode();
         Assert.False(scene.right.activeSelf);
+
+        // The action outlives the destroyed rig and no longer moves it.
+        UnityEngine.Object.Destroy(scene.rig);
+        scene.rig.transform.localPosition = new Vector3(1, 2, 3);
+        scene.resetAction.Perform();
+        Assert.Equal(1f, scene.rig.transform.localPosition.x);
     }
 }

@@ -17,6 +17,7 @@ public class SceneTests : EngineTest
     private readonly GameObject strapParent;
     private readonly GameObject reasons;
     private readonly TextMeshProUGUI text;
+    private readonly FadeAndMute screen;
     private readonly SceneSwitchFreeFall exit;
 
     public SceneTests()
@@ -32,7 +33,7 @@ public class SceneTests : EngineTest
         reasons.SetActive(false);
         text = Make<TextMeshProUGUI>();
         exit = Make<SceneSwitchFreeFall>(("straps", check), ("helmet", helmet.gameObject.AddComponent<ToggleSocketFreeFall>()),
-            ("backpack", backpack.gameObject.AddComponent<ToggleSocketFreeFall>()), ("screen", Screen()),
+            ("backpack", backpack.gameObject.AddComponent<ToggleSocketFreeFall>()), ("screen", screen = Screen()),
             ("TextGameObject", reasons), ("canvasText", text), ("_asyncScene", Make<AsyncScene>(("sceneId", 4))));
         Engine.Step();
     }
@@ -62,8 +63,11 @@ public class SceneTests : EngineTest
         Engine.Deselect(backpack, null);
         Engine.Step();
         exit.gameObject.SendMessage("OnTriggerEnter");
-        Engine.Run(1.6f);
+        Engine.Run(1f);
+        exit.gameObject.SendMessage("OnTriggerEnter");
+        Engine.Run(0.6f);
         Assert.True(reasons.activeSelf);
+        Assert.Equal(1f, screen.GetComponent<Renderer>().material.GetColor("_Color").a);
         Assert.Equal("You did not adjust your backpack correctly\n\nYou did not put on your backpack\n\n", text.text);
         Engine.Run(6.8f);
         Assert.Equal(-1, SceneManager.GetActiveScene().buildIndex);

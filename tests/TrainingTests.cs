@@ -71,6 +71,9 @@ public class TrainingTests : EngineTest
         Engine.Run(0.6f);
         Assert.Equal("Done", text.text);
         Assert.True(activate.activeSelf && !deactivate.activeSelf && previous.mute && next.isPlaying);
+        next.Stop();
+        Engine.Run(0.2f);
+        Assert.False(next.isPlaying);
     }
 
     [Fact]
@@ -83,6 +86,9 @@ public class TrainingTests : EngineTest
         Assert.False(doors[0].enabler);
         Engine.Run(0.6f);
         Assert.True(doors[0].enabler && doors[1].enabler && next.isPlaying);
+        next.Stop();
+        Engine.Run(0.2f);
+        Assert.False(next.isPlaying);
     }
 
     [Fact]
@@ -125,6 +131,9 @@ public class TrainingTests : EngineTest
         Engine.Step();
         Assert.True(practise.toggler && pull.enabled && previous.mute && next.isPlaying && !deactivate.activeSelf);
         Assert.Equal("Pull", text.text);
+        next.Stop();
+        Engine.Step();
+        Assert.False(next.isPlaying);
     }
 
     [Fact]
@@ -217,6 +226,8 @@ public class TrainingTests : EngineTest
         Assert.Equal(1f, material.GetColor("_Color").a);
         Engine.Run(0.1f);
         Assert.InRange(screen.audioSource.volume, 0.01f, 0.79f);
+        Engine.Run(0.65f);
+        Assert.InRange(screen.audioSource.volume, 0.3f, 0.5f);
         Engine.Run(1.5f);
         Assert.Equal(0f, material.GetColor("_Color").a);
         Assert.Equal(0f, screen.audioSource.volume);
