@@ -53,8 +53,8 @@ public class HandMovementEnd : MonoBehaviour
                 prevSound.mute = true;
                 nextsound.Play();
 
-                (leftScript.GetComponent(typeof(Whoaah)) as Whoaah).enabler = true;
-                (rightScript.GetComponent(typeof(Whoaah)) as Whoaah).enabler = true;
+                leftScript.GetComponent<Whoaah>().enabler = true;
+                rightScript.GetComponent<Whoaah>().enabler = true;
                 enabled = false;
             }
         }

@@ -97,7 +97,7 @@ public class HoopController : MonoBehaviour
     {
         // E.g. 3 of 4 hoops gives 75; with no hoops this is float 0/0, giving NaN rather than
         // throwing.
-        return ((float)_passedHoops.Count / (float)_hoops.Count) * 100;
+        return ((float)_passedHoops.Count / _hoops.Count) * 100;
     }
     
     public int GetPassedHoops()

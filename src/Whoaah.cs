@@ -39,7 +39,7 @@ public class Whoaah : MonoBehaviour
             backpackCollider.enabled = true;
             muteAudio.mute = true;
             playAudio.Play();
-            (otherDoor.GetComponent(typeof(Whoaah)) as Whoaah).enabler = false;
+            otherDoor.GetComponent<Whoaah>().enabler = false;
             enabler = false;
             canvasText.text = endText;
         }

@@ -34,7 +34,7 @@ public class allStrapsChecked : MonoBehaviour
             prevAudio.mute = true;
             nextAudio.Play();
 
-            (pullScript.GetComponent(typeof(DeployPractise)) as DeployPractise).toggler = true;
+            pullScript.GetComponent<DeployPractise>().toggler = true;
             pullCollider.enabled = true;
             enabled = false;
         }
