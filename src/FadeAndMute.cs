@@ -66,7 +66,7 @@ public class FadeAndMute : MonoBehaviour
         Color newColorFinal = FadeColor;
         newColorFinal.a = alphaEnd;
         rend.material.SetColor("_Color", newColorFinal);
-        audioSource.volume = (0);
+        audioSource.volume = 0;
     }
 
 }

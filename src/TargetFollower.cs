@@ -8,6 +8,6 @@ public class TargetFollower : MonoBehaviour
     {
         // Moves 3% of the remaining gap each physics step, so it slows down as it nears the
         // target.
-        transform.position = Vector3.Lerp(transform.position, target.position, 0.03f); ;
+        transform.position = Vector3.Lerp(transform.position, target.position, 0.03f);
     }
 }
