@@ -118,27 +118,27 @@ public class Parachute : MonoBehaviour
         if (isOpen)
         {
             var v = rb.velocity; // y is vertical, x and z air flaps
-            var f1 = -v.y;
-            var f2 = v.x;
-            var f3 = v.z;
+            var sinkSpeed = -v.y;
+            var speedX = v.x;
+            var speedZ = v.z;
             // Lift grows with the square of the sink speed: at 5 down, 25 × 18.57 ≈ 464 along the
             // canopy's local up.
-            var v2fu = Convert.ToSingle(f1 * f1 * 18.57);
+            var v2fu = Convert.ToSingle(sinkSpeed * sinkSpeed * 18.57);
             rb.AddRelativeForce(0, v2fu, 0);
 
             // Speed on each world horizontal axis is capped at ±speedlimit by removing the excess
             // as a velocity change. For example, z = −16 with a limit of 13 adds +3.
-            if (f3 < -speedlimit)
-                rb.AddForce(0, 0, -f3 - speedlimit, ForceMode.VelocityChange);
+            if (speedZ < -speedlimit)
+                rb.AddForce(0, 0, -speedZ - speedlimit, ForceMode.VelocityChange);
 
-            if (f3 > speedlimit)
-                rb.AddForce(0, 0, -f3 + speedlimit, ForceMode.VelocityChange);
+            if (speedZ > speedlimit)
+                rb.AddForce(0, 0, -speedZ + speedlimit, ForceMode.VelocityChange);
 
-            if (f2 < -speedlimit)
-                rb.AddForce(-f2 - speedlimit, 0, 0, ForceMode.VelocityChange);
+            if (speedX < -speedlimit)
+                rb.AddForce(-speedX - speedlimit, 0, 0, ForceMode.VelocityChange);
 
-            if (f2 > speedlimit)
-                rb.AddForce(-f2 + speedlimit, 0, 0, ForceMode.VelocityChange);
+            if (speedX > speedlimit)
+                rb.AddForce(-speedX + speedlimit, 0, 0, ForceMode.VelocityChange);
         }
 
         _tracker?.UpdateParachutePosition();
@@ -156,8 +156,8 @@ public class Parachute : MonoBehaviour
     {
         if (!manualSteer) return;
 
-        var ydown = 0f;
-        var yup = 0f;
+        var rightY = 0f;
+        var leftY = 0f;
         // 2d steering
         var lr = 2.4f;
         var updown = 10f;
@@ -165,32 +165,32 @@ public class Parachute : MonoBehaviour
 
         if (Input.GetKey(KeyCode.A))
         {
-            yup -= lr * 0.25f;
-            ydown += lr * 0.25f;
+            leftY -= lr * 0.25f;
+            rightY += lr * 0.25f;
         }
 
         if (Input.GetKey(KeyCode.D))
         {
-            ydown -= lr * 0.25f;
-            yup += lr * 0.25f;
+            rightY -= lr * 0.25f;
+            leftY += lr * 0.25f;
         }
 
         if (Input.GetKey(KeyCode.S))
         {
-            ydown += updown * 0.25f;
-            yup += updown * 0.25f;
+            rightY += updown * 0.25f;
+            leftY += updown * 0.25f;
         }
 
         if (Input.GetKey(KeyCode.W))
         {
-            ydown -= updown * 0.25f;
-            yup -= updown * 0.25f;
+            rightY -= updown * 0.25f;
+            leftY -= updown * 0.25f;
         }
 
         // invertion already happens later
         Vector3 localLeftPos = left.transform.localPosition, localRightPos = right.transform.localPosition;
-        localLeftPos.y = yup;
-        localRightPos.y = ydown;
+        localLeftPos.y = leftY;
+        localRightPos.y = rightY;
 
         right.transform.localPosition = localRightPos;
         left.transform.localPosition = localLeftPos;
